@@ -15,6 +15,7 @@ public class AraknaS : Araknoid
     void Start()
     {
         Bodisito = GetComponent<Rigidbody2D>();
+        Player = GameObject.FindGameObjectWithTag("Player");
     }
 
     // Update is called once per frame

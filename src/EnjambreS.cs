@@ -333,6 +333,7 @@ public class EnjambreS : MonoBehaviour {
         {
             Araknas.Add(Instantiate(Arakna, new Vector3(this.transform.position.x + i, this.transform.position.y + i), this.transform.rotation));
             Araknas[i].name = "AraknaID: " + someId + i;
+            Araknas[i].GetComponent<AraknaS>().Enjambre = gameObject;
         }
     }
 }
