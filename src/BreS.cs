@@ -357,10 +357,11 @@ public class BreS : MonoBehaviour {
 
     public void ShootBre()
     {
-        // Normalized so that the bullet always spawns 1.5 units from the companion toward the
-        // mouse.
-        BreVector = (Camera.main.ScreenToWorldPoint(Input.mousePosition) - this.transform.position).normalized;
+        // Normalized after z is flattened, so that the bullet always spawns 1.5 units from the
+        // companion toward the mouse.
+        BreVector = (Camera.main.ScreenToWorldPoint(Input.mousePosition) - this.transform.position);
         BreVector.z = 0;
+        BreVector = BreVector.normalized;
         // LookRotation with forward fixed to Vector3.forward points the new object's local up
         // along BreVector.
         Instantiate(Bullet, this.transform.position + BreVector * 1.5f  , Quaternion.LookRotation(Vector3.forward, BreVector));
