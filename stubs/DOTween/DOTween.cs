@@ -10,16 +10,15 @@ namespace DG.Tweening
 
     public class Tweener
     {
-        internal readonly Func<float> getter;
-        internal readonly Action<float> setter;
-        internal readonly float endValue, duration;
-        internal float startValue, elapsed;
-        internal int loops = 1;
-        internal bool backwards;
+        readonly Action<float> setter;
+        readonly float startValue, endValue, duration;
+        float elapsed;
+        int loops = 1;
+        bool backwards;
 
-        internal Tweener(Func<float> getter, Action<float> setter, float endValue, float duration)
+        internal Tweener(float startValue, Action<float> setter, float endValue, float duration)
         {
-            this.getter = getter;
+            this.startValue = startValue;
             this.setter = setter;
             this.endValue = endValue;
             this.duration = duration;
@@ -60,7 +59,7 @@ namespace DG.Tweening
 
         public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration)
         {
-            var tween = new Tweener(getter, setter, endValue, duration) { startValue = getter() };
+            var tween = new Tweener(getter(), setter, endValue, duration);
             tweens.Add(tween);
             return tween;
         }

@@ -130,9 +130,9 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
-        public static GameObject Find(string name) => Host.Scene().FirstOrDefault(o => o.name == name);
-        public static GameObject FindGameObjectWithTag(string tag) => Host.Scene().FirstOrDefault(o => o.tag == tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Host.Scene().Where(o => o.tag == tag).ToArray();
+        public static GameObject Find(string name) => Host.Objects.FirstOrDefault(o => o.name == name);
+        public static GameObject FindGameObjectWithTag(string tag) => Host.Objects.FirstOrDefault(o => o.tag == tag);
+        public static GameObject[] FindGameObjectsWithTag(string tag) => Host.Objects.Where(o => o.tag == tag).ToArray();
     }
 
     public class Component : Object
