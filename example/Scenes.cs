@@ -21,7 +21,7 @@ public static class Scenes
     }
 
     static Sprite[] Sprites(string field, int count = 4) =>
-        Enumerable.Range(0, count).Select(i => Host.Sprite(field + i)).ToArray();
+        Enumerable.Range(0, count).Select(i => Host.MakeSprite(field + i)).ToArray();
 
     // A scene object, or a prefab when asset is set, with a sprite named after it.
     static GameObject Make(string name, string tag, float x, float y, bool sprite = true, bool asset = false)
@@ -29,7 +29,7 @@ public static class Scenes
         var o = asset ? Host.Prefab(name) : new GameObject(name);
         o.tag = tag;
         o.transform.position = new Vector3(x, y, 0);
-        if (sprite) o.AddComponent<SpriteRenderer>().sprite = Host.Sprite(name);
+        if (sprite) o.AddComponent<SpriteRenderer>().sprite = Host.MakeSprite(name);
         return o;
     }
 
@@ -106,7 +106,7 @@ public static class Scenes
         script.RightBre = Sprites("RightBre", 6);
         script.UpBre = Sprites("UpBre", 6);
         script.DownBre = Sprites("DownBre", 6);
-        script.Aostiau = Host.Sprite("Aostiau");
+        script.Aostiau = Host.MakeSprite("Aostiau");
         script.Sword = sword;
 
         var bre = Make("Bre", "Untagged", playerX + 1, playerY + 1);
@@ -222,7 +222,7 @@ public static class Scenes
             battery.AddComponent<BoxCollider2D>();
             var batteries = battery.AddComponent<Batteries>();
             batteries.Angel = angel;
-            batteries.BatteryDestroyedSprite = Host.Sprite("BatteryDestroyedSprite");
+            batteries.BatteryDestroyedSprite = Host.MakeSprite("BatteryDestroyedSprite");
             Make("Battery" + side + "U", "Untagged", x, -3);
             Make("Battery" + side + "Cell", "Battery" + side + "Cell", x, -5);
         }
