@@ -7,8 +7,15 @@ public class BossTests
     static GameObject Player => Play.Find("Player");
     static AngelS Angel => Play.Get<AngelS>("Angel");
 
-    static void Slash(GameObject target) =>
-        Object.Destroy(Object.Instantiate(Play.Player.Sword, target.transform.position, Quaternion.identity), 0.2f);
+    // The boss outlives one slash fewer than this, and the last one destroys it.
+    static void DiesToSlashes(AngelS angel, int slashes)
+    {
+        for (int i = 1; i < slashes; i++) { Play.Slash(angel.gameObject); Play.Frames(15); }
+        Assert.False(angel == null);
+        Play.Slash(angel.gameObject);
+        Play.Frames(1);
+        Assert.True(angel == null);
+    }
 
     // Plays frames until the boss leaves this state (at most the limit), and returns how many.
     static int While(string state, int limit)
@@ -86,11 +93,7 @@ public class BossTests
 
         // Healed on the throne to 15: fourteen slashes leave it, the fifteenth destroys it.
         foreach (var spider in GameObject.FindGameObjectsWithTag("Arania")) spider.SetActive(false);
-        for (int i = 0; i < 14; i++) { Slash(angel.gameObject); Play.Frames(15); }
-        Assert.False(angel == null);
-        Slash(angel.gameObject);
-        Play.Frames(1);
-        Assert.True(angel == null);
+        DiesToSlashes(angel, 15);
     }
 
     [Fact]
@@ -103,11 +106,7 @@ public class BossTests
         Play.Frames(60);
         Assert.Equal(paused, angel.transform.position);
         Play.Frames(1, KeyCode.Escape);
-        for (int i = 0; i < 9; i++) { Slash(angel.gameObject); Play.Frames(15); }
-        Assert.False(angel == null);
-        Slash(angel.gameObject);
-        Play.Frames(1);
-        Assert.True(angel == null);
+        DiesToSlashes(angel, 10);
     }
 
     [Fact]
@@ -118,7 +117,7 @@ public class BossTests
         var angel = Angel;
         var left = Play.Get<Batteries>("BatteryLeft");
         var right = Play.Get<Batteries>("BatteryRight");
-        Slash(left.gameObject);
+        Play.Slash(left.gameObject);
         Play.Frames(15);
         Assert.Equal(5, left.LifePoints);
 
@@ -126,7 +125,7 @@ public class BossTests
         bool red = false;
         for (int i = 0; i < 4; i++)
         {
-            Slash(left.gameObject);
+            Play.Slash(left.gameObject);
             for (int f = 0; f < 15; f++)
             {
                 Play.Frames(1);
@@ -135,7 +134,7 @@ public class BossTests
         }
         Assert.True(red);
         Assert.Equal(1, left.LifePoints);
-        Slash(left.gameObject);
+        Play.Slash(left.gameObject);
         Play.Frames(1);
         Assert.True(left.ThisBatteryDestroyed);
         Assert.Equal("BatteryDestroyedSprite", left.GetComponent<SpriteRenderer>().sprite.name);
@@ -145,7 +144,7 @@ public class BossTests
         Assert.Equal(1, angel.BatteriesAlive);
 
         // One battery a throne visit: the other takes no damage until the stay has ended.
-        Slash(right.gameObject);
+        Play.Slash(right.gameObject);
         Play.Frames(15);
         Assert.Equal(5, right.LifePoints);
         While("Throne", 700);
@@ -155,7 +154,7 @@ public class BossTests
         Assert.Equal((11, 0.5f), ZigZag());
 
         angel.StateSwitcher("Throne");
-        for (int i = 0; i < 5; i++) { Slash(right.gameObject); Play.Frames(15); }
+        for (int i = 0; i < 5; i++) { Play.Slash(right.gameObject); Play.Frames(15); }
         Assert.Equal(0, angel.BatteriesAlive);
         Assert.False(Play.Get<SpriteRenderer>("BatteryRightCell").enabled);
         While("Throne", 700);

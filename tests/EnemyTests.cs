@@ -5,11 +5,6 @@ using Xunit;
 public class EnemyTests
 {
     static GameObject Player => Play.Find("Player");
-    static GameObject Sword => Play.Player.Sword;
-
-    // A slash on the target, gone 0.2 s later as the player's are.
-    static void Slash(GameObject target) =>
-        Object.Destroy(Object.Instantiate(Sword, target.transform.position, Quaternion.identity), 0.2f);
 
     static float Distance(GameObject a, GameObject b) => (a.transform.position - b.transform.position).magnitude;
 
@@ -27,7 +22,7 @@ public class EnemyTests
         Vector3 toPlayer = (Player.transform.position - hopper.transform.position).normalized;
         Assert.True(facing.x * toPlayer.x + facing.y * toPlayer.y > 0.8f);
 
-        Slash(hopper);
+        Play.Slash(hopper);
         Play.Frames(1);
         Assert.True(hopper.GetComponent<Araknoid>().destroying);
         Play.Frames(5);
@@ -101,7 +96,7 @@ public class EnemyTests
         Assert.True(travelled[5] > 1.5f && travelled[6] > 1.5f);
 
         var slashed = swarm.Araknas[0].GetComponent<AraknaS>();
-        Slash(slashed.gameObject);
+        Play.Slash(slashed.gameObject);
         Play.Frames(1);
         Assert.True(slashed.Damaged);
 
@@ -140,7 +135,7 @@ public class EnemyTests
         {
             Play.Aim(shooter.transform.position);
             Play.Frames(1);
-            Slash(shooter);
+            Play.Slash(shooter);
             hits++;
             Play.Frames(2);
             if (shooter != null)
@@ -207,9 +202,9 @@ public class EnemyTests
         Assert.Empty(GameObject.FindGameObjectsWithTag("Bullet"));
         script.EnemyActivated = true;
 
-        for (int i = 0; i < 4; i++) { Slash(franco); Play.Frames(10); }
+        for (int i = 0; i < 4; i++) { Play.Slash(franco); Play.Frames(10); }
         Assert.False(script.destroying);
-        Slash(franco);
+        Play.Slash(franco);
         Play.Frames(1);
         Assert.True(script.destroying);
         bool shown = false;

@@ -31,6 +31,10 @@ static class Play
         Mouse = new Vector3(640 + (world.x - camera.x) * 72, 360 + (world.y - camera.y) * 72, 0);
     }
 
+    // A slash of the player's on the target, gone 0.2 s later as the player's are.
+    public static void Slash(GameObject target) =>
+        UnityEngine.Object.Destroy(UnityEngine.Object.Instantiate(Player.Sword, target.transform.position, Quaternion.identity), 0.2f);
+
     public static GameObject Find(string name) => GameObject.Find(name);
     public static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
     public static PlayerScript Player => Get<PlayerScript>("Player");
