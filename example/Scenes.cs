@@ -149,11 +149,11 @@ public static class Scenes
     static void Elevator(SceneGeneralControl control)
     {
         control.transform.position = new Vector3(20, 0, 0);
-        foreach (float size in new[] { 26f, 2f })
+        foreach (var (width, height) in new[] { (26f, 6f), (2f, 2f) })
         {
             var trigger = control.gameObject.AddComponent<BoxCollider2D>();
             trigger.isTrigger = true;
-            trigger.size = new Vector2(size, size == 2 ? 2 : 6);
+            trigger.size = new Vector2(width, height);
         }
         Make("ElevatorLeftDoor", "ElevatorLeftDoor", 19.5f, 1);
         Make("ElevatorRigthDoor", "ElevatorRigthDoor", 20.5f, 1);
