@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -71,6 +72,20 @@ public class EnemyTests
         Play.Frames(19);
         Assert.True(third == null);
         Assert.Equal(2, GameObject.FindGameObjectsWithTag("Explosion").Length);
+
+        // A spider that the boss spawns on a Boom gets its Start before the blast sets it off.
+        Play.Load("AngelRoom");
+        Play.Frames(1);
+        var angel = Play.Get<AngelS>("Angel");
+        angel.StateSwitcher("Throne");
+        for (int i = 0; i < 600 && angel.spawningRate < 0.4f; i++) Play.Frames(1);
+        foreach (var spawn in new[] { "SpawnLeft", "SpawnRight" })
+            Object.Instantiate(angel.SpiderbotOriginal.GetComponent<Araknoid>().Boom, Play.Find(spawn).transform.position, Quaternion.identity);
+        var log = new StringWriter();
+        System.Console.SetError(log);
+        for (int i = 0; i < 60 && GameObject.FindGameObjectWithTag("Arania") == null; i++) Play.Frames(1);
+        Assert.True(GameObject.FindGameObjectWithTag("Arania").GetComponent<Araknoid>().exploding);
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     [Fact]

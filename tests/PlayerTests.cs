@@ -83,9 +83,10 @@ public class PlayerTests
         Assert.InRange(slash.transform.position.x - Player.transform.position.x, 0.9f, 1.0f);
         Assert.Equal(-7, slash.transform.position.y, 3);
 
+        // Made touching the player, the slash has already turned its spin round.
         float heading = Heading(slash.transform);
         Play.Frames(1);
-        Assert.Equal(heading + 10, Heading(slash.transform), 2);
+        Assert.Equal(heading - 10, Heading(slash.transform), 2);
         Play.Frames(10);
         Assert.NotNull(Play.Find("Sword(Clone)"));
         Play.Frames(1);
