@@ -335,13 +335,13 @@ public class AngelS : MonoBehaviour
 
 
                 //Volador o ZigZag
-                if (LifePointsAngel <= LifePointsAngel / 4f && BatteriesAlive == 2)
+                if (LifePointsAngel <= LifePointsAngelLimit / 4f && BatteriesAlive == 2)
                 {
                     Debug.Log("Retirada prematura de l'Idle per tenir poca vida");
                     StateSwitcher("Salt");
                 }
 
-                if (LifePointsAngel <= LifePointsAngel / 25f && BatteriesAlive == 0)
+                if (LifePointsAngel <= LifePointsAngelLimit / 25f && BatteriesAlive == 0)
                 {
                     StateSwitcher("EstoyEnLaMierda");
                 }
@@ -737,9 +737,9 @@ public class AngelS : MonoBehaviour
 
     /// <summary>
     /// The wing turns 200 degrees per second in the direction of LorR (1 for the left wing, -1 for
-    /// the right) while under 0.2 seconds of turning have built up. If the attack sequence finishes
-    /// in that window, the wing is realigned with the body, the timers are cleared and the idle
-    /// sequence restarts.
+    /// the right) while under 0.2 seconds of turning have built up. Once the attack sequence has
+    /// finished, the wing is realigned with the body, the timers are cleared and the idle sequence
+    /// loops again.
     /// </summary>
     public void WingAttack(GameObject Wing, int LorR)
     {
@@ -748,16 +748,17 @@ public class AngelS : MonoBehaviour
         {
             Debug.Log("rotatin");
             Wing.transform.Rotate(0, 0, Time.deltaTime * 200f * LorR);
-            if (finnishedAnim)
-            {
-                Debug.Log("rezet");
-                Wing.transform.rotation = transform.rotation;
-                timeWinging = 0f;
-                timeToNextWing = 0f;
-                Winging = false;
-                finnishedAnim = true;
-                PlayAnimation(Iddle);
-            }
+        }
+        if (finnishedAnim)
+        {
+            Debug.Log("rezet");
+            Wing.transform.rotation = transform.rotation;
+            timeWinging = 0f;
+            timeToNextWing = 0f;
+            Winging = false;
+            finnishedAnim = true;
+            PlayAnimation(Iddle);
+            loop = true;
         }
     }
 

@@ -376,7 +376,7 @@ public class Araknoid : MonoBehaviour
 
     void OnCollisionEnter2D(Collision2D collision)
     {
-        if (collision.gameObject.tag == "Slash" || collision.gameObject.tag == "Bullet"&& !exploding)
+        if ((collision.gameObject.tag == "Slash" || collision.gameObject.tag == "Bullet") && !exploding)
         {
             GetDamaged();
             DamageDirecton = Player.GetComponent<PlayerScript>().Octvector.normalized;

@@ -129,6 +129,8 @@ public class Bipedoide : MonoBehaviour
                     ChangeState(State.Moving);
                     DamageCounter = 0;
                     bodisitoB.velocity = new Vector2(0,0);
+                    // A hit ends the circling or keeps it from starting: it is scheduled anew.
+                    if (!IsInvoking("AssignRandomValues")) Invoke("AssignRandomValues", 2);
                 }
                 break;
         }
@@ -414,6 +416,8 @@ public class Bipedoide : MonoBehaviour
             ChangeState(State.GettingDamaged);
             damageCounter = 0;
             multiplier = 0;
+            multiplier2 = 0;
+            shootCounter = 0;
             timeGettingAug = 0;
             shootingPreditions = false;
             EmptyPredictionPoints();

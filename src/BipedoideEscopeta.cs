@@ -147,6 +147,8 @@ public class BipedoideEscopeta : MonoBehaviour
                     ChangeState(State.Moving);
                     DamageCounter = 0;
                     bodisitoB.velocity = Vector2.zero;
+                    // A hit ends the circling or keeps it from starting: it is scheduled anew.
+                    if (!IsInvoking("AssignRandomValues")) Invoke("AssignRandomValues", 2);
                 }
                 break;
         }
@@ -454,6 +456,8 @@ public class BipedoideEscopeta : MonoBehaviour
             ChangeState(State.GettingDamaged);
             damageCounter = 0f;
             multiplier = 0;
+            multiplier2 = 0;
+            shootCounter = 0f;
             timeGettingAug = 0f;
             shootingPreditions = false;
             EmptyPredictionPoints();

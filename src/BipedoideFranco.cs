@@ -201,6 +201,8 @@ public class BipedoideFranco : MonoBehaviour
                             ChangeState(State.Moving);
                             DamageCounter = 0;
                             bodisitoB.velocity = Vector2.zero;
+                            // A hit ends the circling or keeps it from starting: it is scheduled anew.
+                            if (!IsInvoking("AssignRandomValues")) Invoke("AssignRandomValues", 2);
                         }
                         break;
                 }
@@ -528,6 +530,8 @@ public class BipedoideFranco : MonoBehaviour
             ChangeState(State.GettingDamaged);
             damageCounter = 0f;
             multiplier = 0;
+            multiplier2 = 0;
+            shootCounter = 0f;
             timeGettingAug = 0f;
             shootingPreditions = false;
             EmptyPredictionPoints();

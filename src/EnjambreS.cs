@@ -25,8 +25,8 @@ public class EnjambreS : MonoBehaviour {
     string TipoDeEnjambre;
 
     /// <summary>
-    /// LastArakna and lastest hold indices into this list; entries are never removed here, so the
-    /// indices stay stable.
+    /// LastArakna and lastest hold indices into this list; Update strikes off the spiders that have
+    /// died and keeps LastArakna inside it.
     /// </summary>
     public List<GameObject> Araknas;
     //New
@@ -95,6 +95,13 @@ public class EnjambreS : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
+        // A spider that a blast set off dies without striking itself off: it is struck off and
+        // counted here.
+        araknasDestroyed += Araknas.RemoveAll(arakna => arakna == null);
+        if (LastArakna >= Araknas.Count)
+        {
+            LastArakna = 0;
+        }
 
         if (araknasDestroyed >= AraknasInicial)
         {
@@ -109,6 +116,7 @@ public class EnjambreS : MonoBehaviour {
                 }
             }
             Destroy(gameObject);
+            CancelInvoke();
         }
         for (int i = 0; i<= Araknas.Count-1; i++)
         {
@@ -123,7 +131,7 @@ public class EnjambreS : MonoBehaviour {
         if (TipoDeEnjambre == "Normal")
         {
 
-            if (araknasDestroyed <= AraknasInicial)
+            if (araknasDestroyed < AraknasInicial)
             {
                 Debug.Log("araknasDestroyed: " + araknasDestroyed);
                 MoveLastArakna();
@@ -295,18 +303,24 @@ public class EnjambreS : MonoBehaviour {
         int id = 0;
         float DistanceTest=0;
         float MaxDistance=0;
+        float SecondDistance=0;
 
-        // Whenever a new maximum appears, id takes the previous record holder, so the method
-        // returns the running maximum just before the final one. Example: distances 3, 5, 8 return
-        // index 1; distances 5, 3, 8 return index 0.
+        // A new maximum hands the old one down to second place; a distance between the two takes
+        // second place itself. Example: distances 3, 5, 8 and 8, 3, 5 both return the 5.
         for (int i = 0; i<= Araknas.Count - 1; i++)
         {
             DistanceTest = (Player.transform.position - Araknas[i].transform.position).magnitude;
             if(DistanceTest >= MaxDistance)
             {
+                SecondDistance = MaxDistance;
                 MaxDistance = DistanceTest;
                 id = FirstTestedAraknaID;
                 FirstTestedAraknaID = i;
+            }
+            else if(DistanceTest >= SecondDistance)
+            {
+                SecondDistance = DistanceTest;
+                id = i;
             }
         }
 
@@ -329,7 +343,7 @@ public class EnjambreS : MonoBehaviour {
         // Spider i is placed i units along both axes from the swarm, so the spiders start on a
         // diagonal. Names join one random number per swarm with the index as text; 123 and 4 give
         // "AraknaID: 1234".
-        for(int i = 0;  i<= howMany; i++)
+        for(int i = 0;  i< howMany; i++)
         {
             Araknas.Add(Instantiate(Arakna, new Vector3(this.transform.position.x + i, this.transform.position.y + i), this.transform.rotation));
             Araknas[i].name = "AraknaID: " + someId + i;

@@ -19,10 +19,13 @@ public class GameManagerPro : MonoBehaviour {
 			// Destroy(this) removes only this component and leaves its GameObject in place.
 			Destroy(this);
 		}
+		else
+		{
+			_instance = this;
+		}
 	}
     void Start()
     {
-        _instance = this;
     }
 
 

@@ -272,6 +272,7 @@ public class PlayerScript : MonoBehaviour
                 }
             }
             ChangeState(State.Dashing);
+            cut = false;
             DashDirection = Octvector.normalized;
         }
 
@@ -405,13 +406,13 @@ public class PlayerScript : MonoBehaviour
                     dashMultiplier = 0;
                     Tracer.enabled = false;
                 }
-                else if (DashCounter > 0.04f)
-                {
-                    Body.velocity = DashDirection * dashMultiplier;
-                }
                 else if (DashCounter > 0.08f)
                 {
                     dashMultiplier -= 10;
+                    Body.velocity = DashDirection * dashMultiplier;
+                }
+                else if (DashCounter > 0.04f)
+                {
                     Body.velocity = DashDirection * dashMultiplier;
                 }
                 else

@@ -78,12 +78,11 @@ public class SceneGeneralControl : MonoBehaviour
             Destroy(this);
             return;
         }
+        _instance = this;
     }
 
     void Start()
     {
-        _instance = this;
-
         currentScene = SceneManager.GetActiveScene();
         sceneName = currentScene.name;
 

@@ -61,9 +61,17 @@ public class BossTests
         Play.Frames(6);
         Assert.Same(angel.LeftAttack, angel.ListToUse);
         Assert.InRange(Mathf.Abs(wing.rotation.z), 0.05f, 1);
+        // Once the attack sequence has played, the wing is back in line and the boss idles again.
+        for (int i = 0; i < 20; i++)
+        {
+            Player.transform.position = angel.transform.position + new Vector3(-3, -1, 0);
+            Play.Frames(1);
+        }
+        Assert.Equal(0, wing.rotation.z, 3);
+        Assert.Same(angel.Iddle, angel.ListToUse);
         Player.transform.position = new Vector3(0, -10, 0);
 
-        Assert.InRange(While("Idle", 900), 770, 780);
+        Assert.InRange(While("Idle", 900), 750, 760);
         Assert.Equal("Salt", angel.AngelState);
         Assert.InRange(angel.transform.position.x, -13, 13);
         While("Salt", 200);
@@ -106,7 +114,13 @@ public class BossTests
         Play.Frames(60);
         Assert.Equal(paused, angel.transform.position);
         Play.Frames(1, KeyCode.Escape);
-        DiesToSlashes(angel, 10);
+        // At a quarter of its full health (15) with both batteries alive, it leaves Idle early.
+        for (int i = 0; i < 6; i++) { Play.Slash(angel.gameObject); Play.Frames(15); }
+        Assert.Equal("Idle", angel.AngelState);
+        Play.Slash(angel.gameObject);
+        Play.Frames(15);
+        Assert.Equal("Salt", angel.AngelState);
+        DiesToSlashes(angel, 3);
     }
 
     [Fact]

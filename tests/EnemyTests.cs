@@ -97,7 +97,7 @@ public class EnemyTests
         Play.Frames(1);
         var swarm = Play.Get<EnjambreS>("Enjambre");
         var spiders = swarm.Araknas.ToList();
-        Assert.Equal(7, spiders.Count);
+        Assert.Equal(6, spiders.Count);
         for (int i = 0; i < spiders.Count; i++)
             Assert.InRange((spiders[i].transform.position - new Vector3(4 + i, -9 + i, 0)).magnitude, 0, 0.2f);
 
@@ -105,10 +105,10 @@ public class EnemyTests
         var moved = spiders.Select(s => s.transform.position).ToList();
         Play.Frames(60);
         var after = spiders.Select(s => Distance(s, Player)).ToList();
-        Assert.All(Enumerable.Range(0, 7), i => Assert.True(after[i] < before[i] - 0.5f));
+        Assert.All(Enumerable.Range(0, 6), i => Assert.True(after[i] < before[i] - 0.5f));
         var travelled = spiders.Select((s, i) => (s.transform.position - moved[i]).magnitude).OrderBy(d => d).ToList();
         Assert.InRange(travelled[0], 0.6f, 0.7f);
-        Assert.True(travelled[5] > 1.5f && travelled[6] > 1.5f);
+        Assert.True(travelled[4] > 1.5f && travelled[5] > 1.5f);
 
         var slashed = swarm.Araknas[0].GetComponent<AraknaS>();
         Play.Slash(slashed.gameObject);
@@ -122,23 +122,29 @@ public class EnemyTests
         Assert.True(first.GetComponent<AraknaS>().exploding);
         Assert.True(first.GetComponent<AraknaS>().Mycircle.activeSelf);
         Assert.Equal(1, swarm.araknasDestroyed);
-        Assert.Equal(6, swarm.Araknas.Count);
+        Assert.Equal(5, swarm.Araknas.Count);
         Play.Frames(20);
         Assert.True(first == null);
         Assert.NotNull(Play.Find("Boom(Clone)"));
 
-        // Blasts set off the spiders near them without counting them, so the other four that
-        // explode on the player are counted here.
-        swarm.araknasDestroyed = 5;
-        var last = swarm.Araknas.First(s => !s.GetComponent<AraknaS>().exploding);
-        Player.transform.position = last.transform.position;
-        Play.Frames(1);
-        Assert.Equal(6, swarm.araknasDestroyed);
-        Play.Frames(1);
+        // The spiders that its blast sets off are struck off and counted once they are dead.
+        Play.Frames(20);
+        Assert.All(swarm.Araknas, s => Assert.True(s != null));
+        Assert.Equal(6, swarm.araknasDestroyed + swarm.Araknas.Count);
+
+        // The player walks into the rest; once as many are gone as it started with, the swarm goes.
+        var log = new StringWriter();
+        System.Console.SetError(log);
+        for (int i = 0; i < 300 && swarm != null; i++)
+        {
+            var next = swarm.Araknas.FirstOrDefault(s => !s.GetComponent<AraknaS>().exploding);
+            if (next != null) Player.transform.position = next.transform.position;
+            Play.Frames(1);
+        }
         Assert.True(swarm == null);
-        Assert.Single(spiders, s => s != null);
         Play.Frames(20);
         Assert.All(spiders, s => Assert.True(s == null));
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     // Slashes the shooter until it is gone, checking that each slash knocks it back, and returns
@@ -192,6 +198,34 @@ public class EnemyTests
         Play.Find("Enjambre").SetActive(false);
         Play.Find("Bipedoide").SetActive(false);
         Assert.Equal(10, SlashToDeath(Play.Find("BipedoideEscopeta")));
+    }
+
+    // Slashed while it circles, a shooter stops circling, and circles again later.
+    static void CirclesAgainAfterASlash(GameObject shooter, System.Func<bool> circling)
+    {
+        for (int i = 0; i < 300 && !circling(); i++) Play.Frames(1);
+        Assert.True(circling());
+        Play.Slash(shooter);
+        Play.Frames(10);
+        Assert.False(circling());
+        for (int i = 0; i < 300 && !circling(); i++) Play.Frames(1);
+        Assert.True(circling());
+    }
+
+    [Fact]
+    public void ShootersSlashedWhileCirclingCircleAgain()
+    {
+        Play.Load("Street");
+        Play.Find("Enjambre").SetActive(false);
+        var bipedoide = Play.Get<Bipedoide>("Bipedoide");
+        var escopeta = Play.Get<BipedoideEscopeta>("BipedoideEscopeta");
+        CirclesAgainAfterASlash(bipedoide.gameObject, () => bipedoide.ActualState == Bipedoide.State.Arrounding);
+        CirclesAgainAfterASlash(escopeta.gameObject, () => escopeta.ActualState == BipedoideEscopeta.State.Arrounding);
+
+        Play.Load("Dungeon");
+        foreach (var spider in GameObject.FindGameObjectsWithTag("Arania")) spider.SetActive(false);
+        var franco = Play.Get<BipedoideFranco>("BipedoideFranco");
+        CirclesAgainAfterASlash(franco.gameObject, () => franco.ActualState == BipedoideFranco.State.Arrounding);
     }
 
     [Fact]

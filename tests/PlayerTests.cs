@@ -91,6 +91,18 @@ public class PlayerTests
         Assert.NotNull(Play.Find("Sword(Clone)"));
         Play.Frames(1);
         Assert.Null(Play.Find("Sword(Clone)"));
+
+        // Hurt after its slash is out, the attack is cut short; the next attack slashes again.
+        Play.Frames(10);
+        Play.Frames(1, KeyCode.Mouse0);
+        for (int i = 0; i < 10 && Play.Find("Sword(Clone)") == null; i++) Play.Frames(1);
+        Assert.Equal(PlayerScript.State.Dashing, Play.Player.PlayerState);
+        Bullet(Player.transform.position + new Vector3(0, -1, 0), Vector3.up);
+        Play.Frames(20);
+        Assert.Equal(PlayerScript.State.Moving, Play.Player.PlayerState);
+        Play.Frames(1, KeyCode.Mouse0);
+        Play.Frames(10);
+        Assert.NotNull(Play.Find("Sword(Clone)"));
     }
 
     // The angle of the object's up direction about z, in degrees.
@@ -144,8 +156,9 @@ public class PlayerTests
         Play.Frames(1);
         Assert.Equal(PlayerScript.State.Moving, Play.Player.PlayerState);
         Assert.False(trail.enabled);
+        // It speeds up for two frames, holds for three and slows down for three: 3.5 units.
         Play.Frames(5);
-        Assert.Equal(-2, Player.transform.position.y, 2);
+        Assert.Equal(-3.5f, Player.transform.position.y, 2);
         Assert.Equal(0, Player.transform.position.x, 2);
     }
 

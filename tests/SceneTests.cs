@@ -34,9 +34,11 @@ public class SceneTests
         Assert.Equal(held.x, Player.transform.position.x, 3);
         Assert.InRange(X("ElevatorLeftDoor"), left - 0.2f, left);
         Assert.Equal("Street", SceneManager.GetActiveScene().name);
-        Play.Frames(12);
+        for (int i = 0; i < 12 && SceneManager.GetActiveScene().name == "Street"; i++) Play.Frames(1);
         Assert.Equal("Dungeon", SceneManager.GetActiveScene().name);
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+        // The new scene's control is the instance from its Awake on.
+        Assert.Same(Play.Get<SceneGeneralControl>("SceneControl"), SceneGeneralControl._instance);
     }
 
     [Fact]

@@ -8,13 +8,15 @@ public class ToolTests
     [Fact]
     public void GameManagerProKeepsOnePerSceneAndTurnsVectorsNinetyDegrees()
     {
+        // The manager is the instance from its Awake on, so a second one made before the first
+        // frame already removes itself.
         Play.Load("Street");
-        Play.Frames(1);
         var manager = Play.Find("GameManager");
         var second = manager.AddComponent<GameManagerPro>();
         Play.Frames(1);
         Assert.True(second == null);
         Assert.Single(manager.GetComponents<GameManagerPro>());
+        Assert.Same(manager.GetComponent<GameManagerPro>(), GameManagerPro._instance);
         Assert.Equal(new Vector3(-2, 3, 0), manager.GetComponent<GameManagerPro>().NormalVector(new Vector3(3, 2, 5)));
     }
 

@@ -159,6 +159,8 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public void Invoke(string methodName, float time) => Host.invokes.Add((this, methodName, Time.time + time));
+        public bool IsInvoking(string methodName) => Host.invokes.Exists(i => i.target == this && i.method == methodName);
+        public void CancelInvoke() => Host.invokes.RemoveAll(i => i.target == this);
     }
 
     public class Transform : Component
