@@ -552,14 +552,14 @@ public class AngelS : MonoBehaviour
 
                                 if (SpawnSideLeftTrue)
                                 {
-                                    GameObject Spidou3 = Instantiate(SpiderbotOriginal,
+                                    Instantiate(SpiderbotOriginal,
                                         new Vector3(GameObject.Find("SpawnLeft").transform.position.x + Random.Range(-1, 2),
                                         GameObject.Find("SpawnLeft").transform.position.y + Random.Range(-1, 2), 0),
                                         this.transform.rotation);
                                 }
                                 else
                                 {
-                                    GameObject Spidou3 = Instantiate(SpiderbotOriginal,
+                                    Instantiate(SpiderbotOriginal,
                                         new Vector3(GameObject.Find("SpawnRight").transform.position.x + Random.Range(-1, 2),
                                         GameObject.Find("SpawnRight").transform.position.y + Random.Range(-1, 2), 0),
                                         this.transform.rotation);

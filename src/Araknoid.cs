@@ -221,7 +221,7 @@ public class Araknoid : MonoBehaviour
                             rotatin.z = 0;
                             futureDir = Quaternion.LookRotation(Vector3.forward, rotatin.normalized);
                             rotacion = Quaternion.RotateTowards(rotacion, futureDir, 2f);
-                            Bodisito.velocity = (Vector2)(rotacion * Vector3.up * MovementSpeedA);
+                            Bodisito.velocity = rotacion * Vector3.up * MovementSpeedA;
                         }
                     }
                     else
@@ -233,7 +233,7 @@ public class Araknoid : MonoBehaviour
 
                         futureDir = Quaternion.LookRotation(Vector3.forward, rotatin.normalized);
                         rotacion = Quaternion.RotateTowards(rotacion, futureDir, 1);
-                        Bodisito.velocity = (Vector2)(rotacion * Vector3.up * (MovementSpeedA * 2f));
+                        Bodisito.velocity = rotacion * Vector3.up * (MovementSpeedA * 2f);
                     }
                 }
                 else if (counterWalk < randmz)
@@ -370,7 +370,7 @@ public class Araknoid : MonoBehaviour
 
     public void Death()
     {
-        GameObject extra = Instantiate(Boom, transform.position, Boom.transform.rotation);
+        Instantiate(Boom, transform.position, Boom.transform.rotation);
         Destroy(this.gameObject);
     }
 

@@ -336,14 +336,14 @@ public class Bipedoide : MonoBehaviour
     {
         if (!gettingPositions)
         {
-            GameObject bulletIstanciated = Instantiate(Bullet, transform.position + RotacionBala * Vector3.up * 1.5f,
+            Instantiate(Bullet, transform.position + RotacionBala * Vector3.up * 1.5f,
                 RotacionBala);
         }
     }
 
     public void ShootComplex()
     {
-        GameObject bulletIstanciated = Instantiate(Bullet, transform.position + RotacionBala * Vector3.up * 1.5f,
+        Instantiate(Bullet, transform.position + RotacionBala * Vector3.up * 1.5f,
                 Quaternion.LookRotation(Vector3.forward, shootDirection));
     }
 

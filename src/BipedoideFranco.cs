@@ -397,7 +397,7 @@ public class BipedoideFranco : MonoBehaviour
         Debug.Log("urukhay");
         if (spriteCounterer % framespeed == 0)
         {
-            Renderer.sprite = (Sprite)ListToUse[CurrentSprite];
+            Renderer.sprite = ListToUse[CurrentSprite];
             CurrentSprite++;
             Debug.Log("currentsprtire");
             if (CurrentSprite % TotalListSprites == 0)
@@ -420,7 +420,7 @@ public class BipedoideFranco : MonoBehaviour
     //Forma mas rudimentaria de disparar, disparo recto.
     public void ShootSimple()
     {
-        GameObject objetus = (GameObject)Instantiate(Bullet, transform.position + RotacionBala * Vector3.up * 1.5f, RotacionBala);
+        Instantiate(Bullet, transform.position + RotacionBala * Vector3.up * 1.5f, RotacionBala);
     }
     //Forma de disparar un poco mas compleja, 4 disparos en base a la direccion del player.
     public void Shooting()
@@ -434,7 +434,7 @@ public class BipedoideFranco : MonoBehaviour
             {
                 Vector3 bulletoffset = new Vector3(i, i, 0);
 
-                GameObject clon = (GameObject)Instantiate(Bullet, transform.position, transform.rotation);
+                GameObject clon = Instantiate(Bullet, transform.position, transform.rotation);
                 clon.GetComponent<BulletScopeta>().dir = (Player.GetComponent<PlayerScript>().Octvector + bulletoffset).normalized;
             }
             transform.position -= Player.GetComponent<PlayerScript>().Octvector.normalized * 0.3f;
@@ -450,7 +450,7 @@ public class BipedoideFranco : MonoBehaviour
     //Forma de disparar complejo, 1 bala en base a la posicion dada en el script.
     public void ShootComplex()
     {
-        GameObject objetus = (GameObject)Instantiate(Bullet, transform.position + RotacionBala * Vector3.up * 1.5f, Quaternion.LookRotation(Vector3.forward, shootDirection));
+        Instantiate(Bullet, transform.position + RotacionBala * Vector3.up * 1.5f, Quaternion.LookRotation(Vector3.forward, shootDirection));
     }
 
     //Randomizador de proposito general.

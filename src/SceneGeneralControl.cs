@@ -158,8 +158,7 @@ public class SceneGeneralControl : MonoBehaviour
             {
                 if (Player.GetComponent<PlayerScript>().MoveSpeed != Vector2.zero)
                 {
-                    Vector3 pos = Player.transform.position;
-                    if (pos.y <= 3.8f)
+                    if (Player.transform.position.y <= 3.8f)
                     {
                         ObjectToMove1.transform.position += new Vector3(0, Player.GetComponent<PlayerScript>().MoveSpeed.y*paralaxIntensity, 0);
                         ObjectToMove2.transform.position += new Vector3(0, Player.GetComponent<PlayerScript>().MoveSpeed.y * paralaxIntensity/2, 0);
@@ -270,11 +269,9 @@ public class SceneGeneralControl : MonoBehaviour
     public List<GameObject> deArrayALista(GameObject[] array)
     {
         List<GameObject> lista = new List<GameObject>();
-        int i = -1;
-        foreach(GameObject variable in array)
+        foreach(GameObject objeto in array)
         {
-            i = i + 1;
-            lista.Add(array[i]);
+            lista.Add(objeto);
         }
         return lista;
     }
