@@ -345,7 +345,7 @@ public class Araknoid : MonoBehaviour
     }
 
 
-    void adolf()
+    void FindPlayer()
     {
         Player = GameObject.FindGameObjectWithTag("Player");
     }

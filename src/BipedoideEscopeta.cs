@@ -405,13 +405,13 @@ public class BipedoideEscopeta : MonoBehaviour
         timeMovingAroundAugm += Time.deltaTime;
         if (direction == "left")
         {
-            Vector3 pepe = RotacionBala * Vector3.left * velocity * 3;
-            bodisitoB.velocity = new Vector2(pepe.x, pepe.y) ;
+            Vector3 rotatorius = RotacionBala * Vector3.left * velocity * 3;
+            bodisitoB.velocity = new Vector2(rotatorius.x, rotatorius.y) ;
         }
         else if (direction == "right")
         {
-            Vector3 pepe = RotacionBala * Vector3.right * velocity * 3;
-            bodisitoB.velocity = new Vector2(pepe.x, pepe.y);
+            Vector3 rotatorius = RotacionBala * Vector3.right * velocity * 3;
+            bodisitoB.velocity = new Vector2(rotatorius.x, rotatorius.y);
         }
 
         if (timeMovingAroundAugm >= timeMovingAround)

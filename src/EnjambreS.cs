@@ -299,7 +299,7 @@ public class EnjambreS : MonoBehaviour {
 
     public int WichIsTheSecondFarestArakna()
     {
-        int FirstTestedAraknaID = 0;
+        int FarestAraknaID = 0;
         int id = 0;
         float DistanceTest=0;
         float MaxDistance=0;
@@ -314,8 +314,8 @@ public class EnjambreS : MonoBehaviour {
             {
                 SecondDistance = MaxDistance;
                 MaxDistance = DistanceTest;
-                id = FirstTestedAraknaID;
-                FirstTestedAraknaID = i;
+                id = FarestAraknaID;
+                FarestAraknaID = i;
             }
             else if(DistanceTest >= SecondDistance)
             {

@@ -509,9 +509,9 @@ public class PlayerScript : MonoBehaviour
         
     }
 
-    void GetDamaged(float a)
+    void GetDamaged(float damage)
     {
-        HealthPoints -= a;
+        HealthPoints -= damage;
         if (HealthPoints <= 0)
         {
             Renderer.color = new Color(1.0f, 1.0f, 1.0f);
