@@ -29,7 +29,6 @@ public class EnjambreS : MonoBehaviour {
     /// died and keeps LastArakna inside it.
     /// </summary>
     public List<GameObject> Araknas;
-    //New
     public int LastArakna;
 
     Vector2 directionLast;
@@ -146,8 +145,6 @@ public class EnjambreS : MonoBehaviour {
 
     }
 
-
-    //New
 
     public void MoveLastArakna()
     {
